@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class ExitGUI : MonoBehaviour {
+	
+	private AnimUtil animUtil;
+	private GameUtil gameUtil;
+	
+	/// <summary>
+	/// Awake runs before OnEnable, so gameUtil is set before it is read.
+	/// </summary>
+	private void Awake(){
+		this.animUtil = AnimUtil.GetInstance ();
+		this.gameUtil = GameUtil.GetInstance ();
+	}
+	
+	/// <summary>
+	/// Each enable pauses play unless status is ACTIVE; CancelExit restarts only in ADVENTURE or
+	/// VS, so other modes stay paused.
+	/// </summary>
+	private void OnEnable(){
+		if (this.gameUtil.status != Status.ACTIVE) {
+			this.gameUtil.PauseGame ();
+		}
+	}
+	
+	public void ExitNow(){
+		Application.Quit ();
+	}
+	
+	public void CancelExit(){
+		if (this.gameUtil.gameMode == GameMode.ADVENTURE
+		    || this.gameUtil.gameMode == GameMode.VS) {
+			this.gameUtil.StartGame ();
+		}
+		this.animUtil.HidePopUpBoardAnim ();
+	}
+}
