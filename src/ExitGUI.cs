@@ -14,11 +14,11 @@ public class ExitGUI : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each enable pauses play unless status is ACTIVE; CancelExit restarts only in ADVENTURE or
+	/// Each enable pauses play unless status is STARTED; CancelExit restarts only in Classic or
 	/// VS, so other modes stay paused.
 	/// </summary>
 	private void OnEnable(){
-		if (this.gameUtil.status != Status.ACTIVE) {
+		if (this.gameUtil.status != GameStatus.STARTED) {
 			this.gameUtil.PauseGame ();
 		}
 	}
@@ -28,7 +28,7 @@ public class ExitGUI : MonoBehaviour {
 	}
 	
 	public void CancelExit(){
-		if (this.gameUtil.gameMode == GameMode.ADVENTURE
+		if (this.gameUtil.gameMode == GameMode.Classic
 		    || this.gameUtil.gameMode == GameMode.VS) {
 			this.gameUtil.StartGame ();
 		}

@@ -63,8 +63,8 @@ public class OnlineWaitingGUI : MonoBehaviour
 			multiplayerUtil.hasOpponentInfoReceived = true;
 			
 			string sender = omMessage.sender;
-			// A missing mode is read as NONE.
-			OnlineGameMode gameMode = (OnlineGameMode)omMessage.GetInteger( "game_mode", (int)OnlineGameMode.NONE );
+			// A missing mode is read as UNKNOWN.
+			OnlineGameMode gameMode = (OnlineGameMode)omMessage.GetInteger( "game_mode", (int)OnlineGameMode.UNKNOWN );
 			
 			if( multiplayerUtil.players != null ) {
 				foreach( Player player in multiplayerUtil.players ) {
@@ -78,14 +78,14 @@ public class OnlineWaitingGUI : MonoBehaviour
 			
 			// If the modes differ and both are set, versus is used. Both devices apply the same
 			// rule, so they reach the same mode.
-			if( gameMode != OnlineGameMode.NONE ) {
+			if( gameMode != OnlineGameMode.UNKNOWN ) {
 				if( gameMode != multiplayerUtil.gameMode ) {
-					if( multiplayerUtil.gameMode == OnlineGameMode.NONE )
+					if( multiplayerUtil.gameMode == OnlineGameMode.UNKNOWN )
 						multiplayerUtil.gameMode = gameMode;
 					else
 						multiplayerUtil.gameMode = OnlineGameMode.VS;
 				}
-			} else if( multiplayerUtil.gameMode == OnlineGameMode.NONE ) {
+			} else if( multiplayerUtil.gameMode == OnlineGameMode.UNKNOWN ) {
 				multiplayerUtil.gameMode = OnlineGameMode.VS;
 			}
 			

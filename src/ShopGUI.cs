@@ -66,7 +66,7 @@ public class ShopGUI : GUIObject {
 		
 		// Local modes show both buttons, online co-op shows only continue at a different X, and
 		// any other mode shows only home.
-		if (gameUtil.gameMode == GameMode.SINGLE_COOP || gameUtil.gameMode == GameMode.VS) {
+		if (gameUtil.gameMode == GameMode.Classic || gameUtil.gameMode == GameMode.VS) {
 			btnContinue.transform.localPosition = new Vector3(239.2159f, btnContinue.transform.localPosition.y, btnContinue.transform.localPosition.z);
 			btnContinue.SetActiveRecursively(true);
 			btnHome.SetActiveRecursively(true);
