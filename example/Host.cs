@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 public static class Host
@@ -195,6 +196,8 @@ public static class Host
 				Input.keysDown.Remove(KeyCode.Escape);
 				return true;
 			case "wait":
+				// The game's button guards measure the wall clock: a wait lets up to a second of it pass.
+				Thread.Sleep((int)(Math.Min(Number(words[1]), 1) * 1000));
 				EngineHost.Run(Number(words[1]));
 				return true;
 			case "pause":

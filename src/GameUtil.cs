@@ -502,9 +502,7 @@ public class GameUtil
 
 	public string GetOnlineImageListStr() {
 		StringBuilder listStr = new StringBuilder(string.Empty);
-		// A list with only one entry gives an empty string, which SetOnlineImageList reads back as
-		// an empty list.
-		if (onlineImageList != null && onlineImageList.Count > 1) {
+		if (onlineImageList != null && onlineImageList.Count > 0) {
 			listStr.Append(onlineImageList[0]);
 			for (int i = 1; i < onlineImageList.Count; ++i) {
 				listStr.Append("," + onlineImageList[i]);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 /// <summary>
 /// Scene root that wires the GUI screens into the shared utility singletons, applies iPad tuning
@@ -8,6 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MainController : MonoBehaviour {
 	private const string flurryKeyiPhone = "YOUR_FLURRY_API_KEY";
+	private const string coopLeaveTimeFormat = "MM/dd/yyyy HH:mm:ss";
 
 	public GameCenterController gameCenterController;
 
@@ -118,8 +120,20 @@ public class MainController : MonoBehaviour {
 	void InitFlurry(){
 	}
 	
+	/// <summary>
+	/// The back key on the main menu, with no popup showing, asks whether to exit.
+	/// </summary>
+	void Update(){
+		if (Input.GetKey(KeyCode.Escape) && MainGUI.active && MainGUI.transform.localPosition.y == 0 &&
+			animUtil.objPopUpBoard == null){
+			animUtil.ShowPopUpBoardAnim(ExitGUI);
+		}
+	}
+	
 	void OnApplicationPause(bool isPaused){
 		if (isPaused){
+			SaveCoopLeaveTime();
+			
 			// The first pause after countPlayedTimes is cleared is treated as a screen lock and is
 			// not saved. It only sets the flag, so the pause after it is saved.
 			if (gameUtil.countPlayedTimes){
@@ -130,6 +144,7 @@ public class MainController : MonoBehaviour {
 		}
 		else{
 			InitializeThings();
+			CheckCoopLeaveTime();
 			
 			// Clears the flag so that a pause during an animation does not leave input blocked
 			// after resuming.
@@ -143,8 +158,7 @@ public class MainController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Compares only DayOfYear, so a new year gives a negative difference. For example, 2 Jan
-	/// against 30 Dec gives 2 - 364 = -362 and takes the penalty branch instead of the bonus.
+	/// Compares the whole days between the two dates, so 2 Jan after 30 Dec is 3 days later.
 	/// </summary>
 	private void SetDailyBonus(){
 		string strLastLeaveTime = PlayerPrefs.GetString("LAST_LEAVE_TIME", string.Empty);
@@ -152,7 +166,7 @@ public class MainController : MonoBehaviour {
 			DateTime lastLeaveTime = DateTime.Parse(strLastLeaveTime);
 			
 			//in case player changed system time...
-			float dayDiff = DateTime.Now.DayOfYear - lastLeaveTime.DayOfYear;
+			float dayDiff = (DateTime.Now.Date - lastLeaveTime.Date).Days;
 			// A negative difference is treated as the clock being set back, and 3 of each item is
 			// removed. Nothing here stops the counts from going below zero.
 			if (dayDiff < 0){
@@ -160,6 +174,8 @@ public class MainController : MonoBehaviour {
 				recordUtil.ClockItemCount -= 3;
 			}
 			else if (dayDiff > 0){//if the app is not running for a few days, add bonus
+				bonusTipAmount = 0;
+				bonusClockAmount = 0;
 				// Each count is capped at 10. With 8 tips the bonus is 10 - 8 = 2. With 7 or fewer
 				// the bonus is 3.
 				if (recordUtil.TipsItemCount < 10){
@@ -184,10 +200,9 @@ public class MainController : MonoBehaviour {
 					}
 				}
 				
-				// This test runs after the counts are raised, so it is false when both counts
-				// reached 10, and the popup is not shown even if a bonus was just added.
-				if ((recordUtil.ClockItemCount < 10) ||
-					(recordUtil.TipsItemCount < 10)){
+				// The popup shows when a bonus was given.
+				if ((bonusClockAmount > 0) ||
+					(bonusTipAmount > 0)){
 					animUtil.ShowPopUpBoardAnim(BonusGUI);
 				}
 			}
@@ -203,16 +218,15 @@ public class MainController : MonoBehaviour {
 	}
 	
 	private void SaveCoopLeaveTime(){
-		// A fixed format is written here, but CheckCoopLeaveTime reads it back with
-		// DateTime.Parse, which uses the current culture.
-		PlayerPrefs.SetString(PrefName.ONLINE_COOP_LEAVE_TIME, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"));
+		// Written and read back with one format in the invariant culture.
+		PlayerPrefs.SetString(PrefName.ONLINE_COOP_LEAVE_TIME, DateTime.Now.ToString(coopLeaveTimeFormat, CultureInfo.InvariantCulture));
 	}
 	
 	private void CheckCoopLeaveTime(){
 		string strLastLeaveTime = PlayerPrefs.GetString(PrefName.ONLINE_COOP_LEAVE_TIME, string.Empty);
 		if (!strLastLeaveTime.Equals(string.Empty)){
 			if (gameUtil.gameMode == GameMode.ONLINE_COOP){
-				DateTime lastLeaveTime = DateTime.Parse(strLastLeaveTime);
+				DateTime lastLeaveTime = DateTime.ParseExact(strLastLeaveTime, coopLeaveTimeFormat, CultureInfo.InvariantCulture);
 				
 				// Time spent away is subtracted from the co-op clock only when a positive gap was
 				// measured.

@@ -194,7 +194,18 @@ public class MultiplayerUtil
 		}
 	}
 
+	/// <summary>
+	/// Free players may start five online games a day, as AddPlayedRounds counts them.
+	/// </summary>
 	public bool CanPlayOnlineMultiplayer() {
-		return true;
+		RecordUtil recordUtil = RecordUtil.GetInstance();
+		if (!recordUtil.limitOnlineMP) {
+			return true;
+		}
+		string lastPlayDate = PlayerPrefs.GetString("ONLINE_MP_PLAYED_DATE", string.Empty);
+		if (!lastPlayDate.Equals(DateTime.Now.ToString("MM/dd/yyyy"))) {
+			return true;
+		}
+		return PlayerPrefs.GetInt("ONLINE_MP_PLAYED_TIMES", 0) < 5;
 	}
 }

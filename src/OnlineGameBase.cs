@@ -240,7 +240,7 @@ public class OnlineGameBase : MonoBehaviour
 			if( currentRoundId != nextRoundId || currentImageId != nextImageId ) {
 				// sync between 2 players is required, use host's data
 				if( !multiplayerUtil.me.isHost ) {
-					gameUtil.UseHostRoundData( currentRoundId, currentImageId );
+					gameUtil.UseHostRoundData( nextRoundId, nextImageId );
 				}
 			}
 				
