@@ -48,7 +48,7 @@ public static class Host
 			FieldInfo instance = type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
 			if (instance != null) instance.SetValue(null, null);
 		}
-		AdManager.bannerShowing = false;
+		AdManager.bannerShowing = AdManager.interstitialCached = false;
 		GameCenterMultiplayerBinding.outbox.Clear();
 		EngineHost.RegisterScene("Loading", BuildLoading);
 		EngineHost.RegisterScene("Main", BuildMain);
