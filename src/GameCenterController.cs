@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -60,7 +61,7 @@ public class GameCenterController : MonoBehaviour
 	void matchFound(string[] playerIds, string[] playerAliases)
 	{
 		multiplayerUtil.ResetGameData();
-		multiplayerUtil.players = new System.Collections.Generic.List<Player>();
+		multiplayerUtil.players = new List<Player>();
 		multiplayerUtil.players.Add(multiplayerUtil.me);
 		for (int i = 0; i < playerIds.Length; ++i) {
 			multiplayerUtil.players.Add(new Player(playerIds[i], playerAliases[i]));

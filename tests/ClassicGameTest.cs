@@ -142,9 +142,7 @@ public class ClassicGameTest : TestGame
 	[Fact]
 	public void EndBoardCountsUpToTheScoreKeepsTheBestAndReplays()
 	{
-		PlayerPrefs.SetInt(PrefName.BEST_SCORE + 0, 400);
-		PlayerPrefs.SetInt(PrefName.BEST_SCORE + 1, 300);
-		PlayerPrefs.SetInt(PrefName.BEST_SCORE + 2, 100);
+		SetBestScores(400, 300, 100);
 		StartClassicGame();
 		FindAll();
 		Wait(2.1f);

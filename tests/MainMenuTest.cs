@@ -128,9 +128,7 @@ public class MainMenuTest : TestGame
 	[Fact]
 	public void RankShowsTheThreeBestScores()
 	{
-		PlayerPrefs.SetInt(PrefName.BEST_SCORE + 0, 900);
-		PlayerPrefs.SetInt(PrefName.BEST_SCORE + 1, 700);
-		PlayerPrefs.SetInt(PrefName.BEST_SCORE + 2, 400);
+		SetBestScores(900, 700, 400);
 		Start();
 		Do("click MainGUI ClickRank");
 

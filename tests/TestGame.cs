@@ -25,6 +25,11 @@ public abstract class TestGame : IDisposable
 
 	protected static GameUtil Game { get { return GameUtil.GetInstance(); } }
 
+	protected static void SetBestScores(params int[] scores)
+	{
+		for (int i = 0; i < scores.Length; i++) PlayerPrefs.SetInt(PrefName.BEST_SCORE + i, scores[i]);
+	}
+
 	protected static void Start()
 	{
 		Host.Start();
