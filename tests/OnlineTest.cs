@@ -31,6 +31,7 @@ public class OnlineTest : TestGame
 	[Fact]
 	public void HandshakeLeadsToTheReadyPageAndTheHigherDrawSendsItsImages()
 	{
+		GameCenterBinding.photoPath = PhotoFile;
 		MatchOpponent("Coop", -5);
 		Assert.Equal(Multiplayer.MyPlayerId, OMMessage.GetMessageObject(Sent("PlayerInfoReceived").message).sender);
 		Assert.True(Multiplayer.me.isHost);
@@ -38,6 +39,11 @@ public class OnlineTest : TestGame
 		Assert.True(InView("OnlineReadyGUI"));
 		Assert.Equal("Bob", Text("OnlineReadyGUI", "player2Name"));
 		Assert.Equal("3", Text("OnlineReadyGUI", "player2LV"));
+		for (int i = 0; i < 100 && Screen<OnlineReadyGUI>().player1Img.renderer.material.mainTexture == null; i++) {
+			EngineHost.Frame();
+			System.Threading.Thread.Sleep(10);
+		}
+		Assert.Equal("file://" + PhotoFile, Screen<OnlineReadyGUI>().player1Img.renderer.material.mainTexture.name);
 
 		MatchOpponent("Coop", 1000000);
 		Assert.False(Active("OnlineReadyGUI"));

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -83,7 +84,8 @@ public class StartTest : TestGame
 				using (TcpClient client = server.AcceptTcpClient()) {
 					requests++;
 					NetworkStream stream = client.GetStream();
-					stream.Read(new byte[4096], 0, 4096);
+					StreamReader request = new StreamReader(stream);
+					while (!string.IsNullOrEmpty(request.ReadLine())) {}
 					byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 15\r\nConnection: close\r\n\r\n{\"region\":\"MY\"}");
 					stream.Write(answer, 0, answer.Length);
 				}

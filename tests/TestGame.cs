@@ -15,6 +15,7 @@ public abstract class TestGame : IDisposable
 {
 	protected const string Opponent = "G:2";
 	private readonly string prefsFile = Path.GetTempFileName();
+	protected readonly string PhotoFile = Path.GetTempFileName();
 
 	protected TestGame()
 	{
@@ -115,6 +116,8 @@ public abstract class TestGame : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		GameCenterBinding.photoPath = string.Empty;
 		File.Delete(prefsFile);
+		File.Delete(PhotoFile);
 	}
 }
