@@ -110,8 +110,6 @@ namespace UnityEngine
 		public readonly Transform transform;
 		public readonly Renderer renderer;
 
-		public GameObject() : this("GameObject") {}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -203,7 +201,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 
 		public T GetComponent<T>() where T : Component
 		{
@@ -311,9 +309,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
+		public void Play() {}
 	}
 
 	public class Texture : Object {}
