@@ -6,7 +6,6 @@ public static class AdManager
 {
 	public static bool bannerShowing;
 	public static bool interstitialCached;
-	public static int interstitialsShown;
 
 	public static void ShowBanner()
 	{
@@ -28,7 +27,6 @@ public static class AdManager
 	public static void ShowInterstitial()
 	{
 		Console.WriteLine("[ads] interstitial shown");
-		interstitialsShown++;
 		interstitialCached = false;
 	}
 }
