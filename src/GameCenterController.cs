@@ -70,6 +70,7 @@ public class GameCenterController : MonoBehaviour
 		multiplayerUtil.isOnlineMultiplayer = true;
 		multiplayerUtil.isQuitInReadyPage = false;
 		multiplayerUtil.isMeDisconnected = false;
+		multiplayerUtil.me.isHost = false;
 		
 		onlineWaitingGUI.TellOthersMyInfo();
 		onlineWaitingGUI.DrawANumber();

@@ -89,6 +89,9 @@ public class OnlineDisconnectGUI : GUIObject
 		{
 			//opponent quit in the ready page
 			//back to onlinetypeselection gui
+			gameUtil.objGameGUI.SetActiveRecursively(false);
+			multiplayerUtil.QuitOnline();
+			animUtil.HidePopUpBoardAnim();
 		    gameUtil.gameMode = GameMode.ONLINE;
 			gameUtil.objGameGUI = onlineTypeSelectionGUI.gameObject;
 			animUtil.ChangeSceneAnim(onlineTypeSelectionGUI.gameObject);

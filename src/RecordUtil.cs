@@ -68,9 +68,11 @@ public class RecordUtil
 		set { PlayerPrefs.SetInt(PrefName.ONLINE_COOP_BEST_SCORE, value); }
 	}
 
+	/// <summary>
+	/// Reports the score to Game Center; OnlineCoopEndGUI stores the best once it has compared it.
+	/// </summary>
 	public void SaveOnlineCoopBestScore(int score)
 	{
-		OnlineCoopBestScore = score;
 		GameCenterBinding.reportScore((long)score, "findthedifference.coop_best_score");
 	}
 

@@ -79,6 +79,7 @@ public class OnlineTest : TestGame
 	[Fact]
 	public void CoopGameSharesFindsTimeAndTheBestScore()
 	{
+		PlayerPrefs.SetInt(PrefName.ONLINE_COOP_BEST_SCORE, 50);
 		StartOnlineGame("Coop");
 		Do("tap Diff1");
 		Assert.Equal("Diff1", OMMessage.GetMessageObject(Sent("MarkerRequestReceived").message).GetString("marker_tag"));
@@ -102,9 +103,13 @@ public class OnlineTest : TestGame
 		Assert.Equal(100, OMMessage.GetMessageObject(Sent("EndGameRequestReceived").message).GetInteger("score"));
 		Peer("OnlineCoopGUI", "EndGameRequestReceived", "score", "900");
 		Assert.Equal(900, Game.GetCurrentScore());
-		Assert.Equal(900, RecordUtil.GetInstance().OnlineCoopBestScore);
+		Assert.Equal(900, GameCenterBinding.reportedScores["findthedifference.coop_best_score"]);
 		Wait(2.1f);
-		Assert.True(Active("OnlineCoopEndGUI"));
+		Assert.Equal("50", Text("OnlineCoopEndGUI", "txtBestScore"));
+		Wait(7);
+		Assert.True(Active("imgAnimBest"));
+		Assert.Equal("900", Text("OnlineCoopEndGUI", "txtBestScore"));
+		Assert.Equal(900, RecordUtil.GetInstance().OnlineCoopBestScore);
 	}
 
 	private static void WinVSRound(int round)
@@ -153,7 +158,9 @@ public class OnlineTest : TestGame
 	[Fact]
 	public void NonHostTakesTheHostsNextImage()
 	{
-		MatchOpponent("Coop", 1000000);
+		MatchOpponent("Coop", -5);
+		Do("click OnlineReadyGUI ClickBackToMainGUI");
+		FindMatch("Coop", 1000000);
 		Peer("OnlineWaitingGUI", "ImageListReceived", "image_list", "1,2,3");
 		Do("click OnlineReadyGUI BtnReadyClicked");
 		Peer("OnlineReadyGUI", "PlayerReadyReceived");
@@ -174,8 +181,9 @@ public class OnlineTest : TestGame
 		MatchOpponent("VS", -5);
 		Do("drop " + Opponent);
 		Assert.Equal("Bob has quit!", Text("OnlineDisconnectGUI", "txtMessage"));
-		Do("click OnlineDisconnectGUI BtnContinueClicked");
+		Do("click OnlineDisconnectGUI BtnContinueClicked", "drop " + Opponent);
 		Assert.True(InView("OnlineTypeSelectionGUI"));
+		Assert.False(Active("OnlineReadyGUI") || Active("OnlineDisconnectGUI") || Active("imgFadeBoard"));
 
 		StartOnlineGame("VS");
 		Do("drop " + Multiplayer.MyPlayerId);

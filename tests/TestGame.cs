@@ -98,6 +98,12 @@ public abstract class TestGame : IDisposable
 	protected static void MatchOpponent(string type, int opponentDraw)
 	{
 		Start();
+		FindMatch(type, opponentDraw);
+	}
+
+	/// <summary>From the menu, as MatchOpponent, in the game that runs.</summary>
+	protected static void FindMatch(string type, int opponentDraw)
+	{
 		Do("click MainGUI ClickOnlineGame", "click OnlineTypeSelectionGUI Start" + type + "Game", "match " + Opponent + " Bob");
 		Peer("OnlineWaitingGUI", "PlayerInfoReceived", "game_mode", type == "Coop" ? "1" : "2", "level", "3");
 		Peer("OnlineWaitingGUI", "PlayerInfoReceivedConfirmation");
