@@ -14,11 +14,11 @@ public class ExitGUI : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each enable pauses play unless status is STARTED; CancelExit restarts only in Classic or
-	/// VS, so other modes stay paused.
+	/// Each enable pauses play that is STARTED; CancelExit restarts only in Classic or VS, so
+	/// other modes stay paused.
 	/// </summary>
 	private void OnEnable(){
-		if (this.gameUtil.status != GameStatus.STARTED) {
+		if (this.gameUtil.status == GameStatus.STARTED) {
 			this.gameUtil.PauseGame ();
 		}
 	}

@@ -163,15 +163,15 @@ public class MainController : MonoBehaviour {
 	private void SetDailyBonus(){
 		string strLastLeaveTime = PlayerPrefs.GetString("LAST_LEAVE_TIME", string.Empty);
 		if (!strLastLeaveTime.Equals(string.Empty)){
-			DateTime lastLeaveTime = DateTime.Parse(strLastLeaveTime);
+			DateTime lastLeaveTime = DateTime.Parse(strLastLeaveTime, CultureInfo.InvariantCulture);
 			
 			//in case player changed system time...
 			float dayDiff = (DateTime.Now.Date - lastLeaveTime.Date).Days;
-			// A negative difference is treated as the clock being set back, and 3 of each item is
-			// removed. Nothing here stops the counts from going below zero.
+			// A negative difference is treated as the clock being set back, and up to 3 of each
+			// item is removed, never below zero.
 			if (dayDiff < 0){
-				recordUtil.TipsItemCount -= 3;
-				recordUtil.ClockItemCount -= 3;
+				recordUtil.TipsItemCount -= Math.Min(3, recordUtil.TipsItemCount);
+				recordUtil.ClockItemCount -= Math.Min(3, recordUtil.ClockItemCount);
 			}
 			else if (dayDiff > 0){//if the app is not running for a few days, add bonus
 				bonusTipAmount = 0;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -28,11 +29,23 @@ public class MainGUI : GUIObject {
 	protected override void OnEnable () {
 		base.OnEnable();
 		
+		gameUtil.gameMode = GameMode.Main;
+		audioUtil.PlayMainMenuBGMusic();
 		int playedTimes = PlayerPrefs.GetInt(PrefName.PLAYED_TIMES, 0);
-		// Delayed, so that the prompt comes after the menu is up.
 		if (!PrefsUtil.GetBool(PrefName.HAS_RATED) && playedTimes > 0 && playedTimes % 5 == 0) {
-			animUtil.ShowPopUpBoardAnim(RateNowGUI, 0.5f);
+			StartCoroutine(ShowRateNow());
 		}
+	}
+	
+	/// <summary>
+	/// Delayed, so that the prompt comes after the menu is up, and until no other popup is showing.
+	/// </summary>
+	private IEnumerator ShowRateNow () {
+		yield return new WaitForSeconds(0.5f);
+		while (animUtil.objPopUpBoard != null) {
+			yield return null;
+		}
+		animUtil.ShowPopUpBoardAnim(RateNowGUI);
 	}
 	
 	void ClickClassicGame () {
@@ -48,6 +61,8 @@ public class MainGUI : GUIObject {
 			OpenScreen(GameMode.ONLINE, OnlineTypeSelectionGUI);
 		} else if (CanClickButton()) {
 			audioUtil.PlayButtonClickedSound();
+			gameUtil.gameMode = GameMode.SHOP;
+			gameUtil.objGameGUI = gameObject;
 			animUtil.ShowPopUpBoardAnim(ExceedOnlineTimesGUI);
 		}
 	}

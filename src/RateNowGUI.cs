@@ -55,8 +55,7 @@ public class RateNowGUI : MonoBehaviour
         }
         Application.OpenURL(url);
 
-        // Turned off directly instead of with the hide animation.
-        gameObject.SetActiveRecursively(false);
+        animUtil.HidePopUpBoardAnim();
     }
 
     /// <summary>

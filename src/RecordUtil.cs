@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -135,11 +136,12 @@ public class RecordUtil
 	}
 
 	/// <summary>
-	/// MainController.SetDailyBonus reads the leave time back with DateTime.Parse.
+	/// MainController.SetDailyBonus reads the leave time back with DateTime.Parse, in the invariant
+	/// culture too.
 	/// </summary>
 	public void SaveGameRecord()
 	{
-		PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, DateTime.Now.ToString());
+		PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 }

@@ -112,7 +112,7 @@ public class ShopGUI : GUIObject {
 				// there is one, otherwise they resume.
 				if (gameUtil.gameMode != GameMode.ONLINE_COOP) {
 					if (gameUtil.tmpBoard) {
-						gameUtil.tmpBoard.SetActiveRecursively(true);
+						animUtil.ShowPopUpBoardAnim(gameUtil.tmpBoard);
 					} else {
 						gameUtil.StartGame();
 					}

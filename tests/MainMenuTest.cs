@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -24,12 +26,14 @@ public class MainMenuTest : TestGame
 	public void GamesAndTheShopOpenFromTheMenu()
 	{
 		Start();
+		AudioUtil.GetInstance().isAudioOn = true;
 		Do("click MainGUI ClickClassicGame");
 		Assert.Equal(GameMode.Classic, Game.gameMode);
 		Assert.True(InView("GameGUI"));
 		Wait(2.1f);
 		Do("key escape", "click PauseBoardGUI ClickBackToMainGUI");
 		Assert.True(InView("MainGUI"));
+		Assert.Equal("menu_music", GameObject.Find("MainController").GetComponent<AudioSource>().clip.name);
 
 		Do("click MainGUI ClickVSGame");
 		Assert.True(InView("VSLocalGUI"));
@@ -53,6 +57,12 @@ public class MainMenuTest : TestGame
 
 		Do("click ExitGUI CancelExit");
 		Assert.False(Active("ExitGUI"));
+		Assert.Equal(GameStatus.PAUSED, Game.status);
+
+		Game.StartGame();
+		Do("key escape");
+		Assert.Equal(GameStatus.PAUSED, Game.status);
+		Do("click ExitGUI CancelExit");
 
 		Do("key escape", "click ExitGUI ExitNow");
 		Assert.True(EngineHost.QuitRequested);
@@ -63,18 +73,23 @@ public class MainMenuTest : TestGame
 	public void EveryFifthPlayAsksForARating()
 	{
 		PlayerPrefs.SetInt(PrefName.PLAYED_TIMES, 5);
+		PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
 		Start();
 		Wait(1);
+		Assert.False(Active("RateNowGUI"));
+		Do("click BonusGUI ClickBackToMainGUI");
 		Assert.Contains("You have played 5 games!\n\n", Text("RateNowGUI", "txtMessage"));
 
 		Do("click RateNowGUI BtnNoClicked");
 		Assert.False(Active("RateNowGUI"));
+		PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, string.Empty);
 
 		Start();
 		Wait(1);
-		Do("click RateNowGUI BtnYesClicked");
+		Do("click RateNowGUI BtnYesClicked", "key escape");
 		Assert.True(PrefsUtil.GetBool(PrefName.HAS_RATED));
 		Assert.False(Active("RateNowGUI"));
+		Assert.True(Active("ExitGUI"));
 
 		Start();
 		Wait(1);

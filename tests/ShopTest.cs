@@ -8,7 +8,9 @@ public class ShopTest : TestGame
 	public void UnpaidPurchaseFailsPaidOneAddsTipsRestoreReports()
 	{
 		Start();
-		Do("click MainGUI ClickShop", "click ShopGUI Buy30Tips");
+		Do("click MainGUI ClickClassicGame");
+		Wait(2.1f);
+		Do("key escape", "click PauseBoardGUI GoToShop", "click ShopGUI Buy30Tips");
 		Assert.Equal(Language.Get("shop_purchase_fail"), Text("MessageGUI", "txtMessage"));
 		Assert.Equal(3, RecordUtil.GetInstance().TipsItemCount);
 
@@ -21,6 +23,13 @@ public class ShopTest : TestGame
 		LetButtonsRest();
 		Do("click ShopGUI RestoreTransaction");
 		Assert.Equal(Language.Get("shop_restore_succeed"), Text("MessageGUI", "txtMessage"));
+
+		Do("click MessageGUI BtnContinueClicked");
+		Wait(0.6f);
+		LetButtonsRest();
+		Do("click ShopGUI ContinueGame", "click PauseBoardGUI ClickBackToMainGUI");
+		Assert.True(InView("MainGUI"));
+		Assert.False(Active("PauseBoardGUI") || Active("GameGUI"));
 	}
 
 	[Fact]
@@ -52,7 +61,10 @@ public class ShopTest : TestGame
 		LetButtonsRest();
 		Do("click MainGUI ClickOnlineGame", "click ExceedOnlineTimesGUI BtnYesClicked");
 		Assert.True(InView("ShopGUI"));
-		Assert.False(Active("ExceedOnlineTimesGUI"));
+		Assert.False(Active("ExceedOnlineTimesGUI") || InView("MainGUI") || Active("btnContinue"));
+		Do("click ShopGUI ClickBackToMainGUI");
+		Assert.True(InView("MainGUI"));
+		Assert.False(Active("imgFadeBoard"));
 
 		PlayerPrefs.SetString(PrefName.ONLINE_MP_PLAYED_DATE, DateTime.Now.AddDays(-1).ToString("MM/dd/yyyy"));
 		Assert.True(multiplayer.CanPlayOnlineMultiplayer());

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -23,22 +24,28 @@ public class StartTest : TestGame
 	[Fact]
 	public void PauseAndQuitSaveTheRecord()
 	{
-		Start();
-		RecordUtil.GetInstance().TipsItemCount = 7;
-		Do("pause");
-		Assert.NotEqual(string.Empty, PlayerPrefs.GetString(PrefName.LAST_LEAVE_TIME));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try {
+			Start();
+			RecordUtil.GetInstance().TipsItemCount = 7;
+			Do("pause");
+			Assert.NotEqual(string.Empty, PlayerPrefs.GetString(PrefName.LAST_LEAVE_TIME));
 
-		PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, string.Empty);
-		Do("quit");
-		Assert.True(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(PrefName.LAST_LEAVE_TIME)) < TimeSpan.FromMinutes(1));
-		Start();
-		Assert.Equal(7, RecordUtil.GetInstance().TipsItemCount);
-		Assert.False(Active("BonusGUI"));
+			PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, string.Empty);
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			Do("quit");
+			CultureInfo.CurrentCulture = new CultureInfo("fa-IR");
+			Start();
+			Assert.Equal(7, RecordUtil.GetInstance().TipsItemCount);
+			Assert.False(Active("BonusGUI"));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	private void StartAfterLeaving(DateTime leaveTime, int tips, int clocks)
 	{
-		PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, leaveTime.ToString());
+		PlayerPrefs.SetString(PrefName.LAST_LEAVE_TIME, leaveTime.ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt(PrefName.ITEM_TIP_AMOUNT, tips);
 		PlayerPrefs.SetInt(PrefName.ITEM_CLOCK_AMOUNT, clocks);
 		Start();
@@ -67,9 +74,9 @@ public class StartTest : TestGame
 		StartAfterLeaving(new DateTime(DateTime.Now.Year - 1, 12, 31, 23, 0, 0), 3, 3);
 		Assert.Equal(6, RecordUtil.GetInstance().TipsItemCount);
 
-		StartAfterLeaving(DateTime.Now.AddDays(1), 5, 5);
+		StartAfterLeaving(DateTime.Now.AddDays(1), 5, 2);
 		Assert.Equal(2, RecordUtil.GetInstance().TipsItemCount);
-		Assert.Equal(2, RecordUtil.GetInstance().ClockItemCount);
+		Assert.Equal(0, RecordUtil.GetInstance().ClockItemCount);
 		Assert.False(Active("BonusGUI"));
 	}
 

@@ -297,7 +297,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
+		public void Play()
+		{
+			isPlaying = true;
+			if (clip != null) Console.WriteLine("[music] " + clip.name);
+		}
 
 		public void Pause() { isPlaying = false; }
 
