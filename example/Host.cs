@@ -32,6 +32,8 @@ public static class Host
 	private static readonly string[] roundBoardParts = { "roundNum", "objRoundBoardWin", "objRoundBoardLose" };
 
 	private static Dictionary<string, GameObject> objects;
+	/// <summary>Between `pause` and `resume` the player runs no frames.</summary>
+	private static bool paused;
 	private static SpriteText loadingText;
 
 	/// <summary>The Loading scene's text, as it was shown.</summary>
@@ -44,6 +46,7 @@ public static class Host
 	public static void Start()
 	{
 		EngineHost.Reset();
+		paused = false;
 		foreach (Type type in typeof(GameUtil).Assembly.GetTypes()) {
 			FieldInfo instance = type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
 			if (instance != null) instance.SetValue(null, null);
@@ -137,6 +140,9 @@ public static class Host
 				child.transform.localPosition = new Vector3(left ? -240 : 240, 0, 0);
 				if (owner == "VSLocalGUI") child.tag = left ? "ImgPlayer1" : "ImgPlayer2";
 			}
+			if (owner == "VSEndBoardGUI" && field.Name.StartsWith("player")) {
+				child.transform.localPosition = new Vector3(field.Name == "player1" ? -240 : 240, 0, 0);
+			}
 			field.SetValue(script, type == typeof(GameObject) ? child : (object)AddComponent(child, type));
 		}
 	}
@@ -192,17 +198,19 @@ public static class Host
 				break;
 			case "key":
 				Input.keysDown.Add(KeyCode.Escape);
-				EngineHost.Frame();
+				if (!paused) EngineHost.Frame();
 				Input.keysDown.Remove(KeyCode.Escape);
 				return true;
 			case "wait":
-				// The game's button guards measure the wall clock: a wait lets up to a second of it pass.
-				Thread.Sleep((int)(Math.Min(Number(words[1]), 1) * 1000));
-				EngineHost.Run(Number(words[1]));
+				// The game's button guards measure the wall clock: a wait lets up to a second of it pass,
+				// and all of it while paused, when no frames run.
+				Thread.Sleep((int)((paused ? Number(words[1]) : Math.Min(Number(words[1]), 1)) * 1000));
+				if (!paused) EngineHost.Run(Number(words[1]));
 				return true;
 			case "pause":
 			case "resume":
-				EngineHost.SendToAll("OnApplicationPause", words[0] == "pause");
+				paused = words[0] == "pause";
+				EngineHost.SendToAll("OnApplicationPause", paused);
 				break;
 			case "quit":
 				Application.Quit();
@@ -223,14 +231,16 @@ public static class Host
 				Console.WriteLine("unknown command: " + words[0]);
 				return true;
 		}
-		EngineHost.Frame();
+		if (!paused) EngineHost.Frame();
 		return !EngineHost.QuitRequested;
 	}
 
+	/// <summary>Only the screens take clicks and messages.</summary>
 	private static void Send(string objectName, string method, string message)
 	{
 		GameObject target = GameObject.Find(objectName);
-		if (target == null) Console.WriteLine("no active object " + objectName);
+		if (!screens.Any(s => s.Name == objectName)) Console.WriteLine("no such screen " + objectName);
+		else if (target == null) Console.WriteLine("no active object " + objectName);
 		else target.SendMessage(method, message);
 	}
 
@@ -263,6 +273,7 @@ public static class Host
 		Console.WriteLine("mode=" + game.gameMode + " status=" + game.status + " round=" + (game.GetCurrentRound() + 1)
 			+ " score=" + game.GetCurrentScore() + " time=" + time.ToString("0.0", CultureInfo.InvariantCulture)
 			+ " tips=" + record.TipsItemCount + " clocks=" + record.ClockItemCount
-			+ " audio=" + (AudioUtil.GetInstance().GetAudioState() ? "on" : "off") + " found=" + found + "/5");
+			+ " audio=" + (AudioUtil.GetInstance().GetAudioState() ? "on" : "off") + " found=" + found + "/5"
+			+ (game.gameMode == GameMode.VS || game.gameMode == GameMode.ONLINE_VS ? " wins=" + game.player1WinCount + "-" + game.player2WinCount : ""));
 	}
 }

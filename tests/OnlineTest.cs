@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -93,11 +91,9 @@ public class OnlineTest : TestGame
 		Peer("OnlineCoopGUI", "DeductTimeRequestReceived");
 		Assert.Equal(77f, OnlineCoopGUI.remainTime, 0.2f);
 
-		Do("pause");
-		string thirtySecondsAgo = DateTime.Now.AddSeconds(-30).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
-		PlayerPrefs.SetString(PrefName.ONLINE_COOP_LEAVE_TIME, thirtySecondsAgo);
-		Do("resume");
-		Assert.Equal(47f, OnlineCoopGUI.remainTime, 1.5f);
+		float beforePause = OnlineCoopGUI.remainTime;
+		Do("pause", "wait 2", "resume");
+		Assert.InRange(beforePause - OnlineCoopGUI.remainTime, 1.9f, 3.2f);
 
 		EngineHost.Run(OnlineCoopGUI.remainTime + 0.1f, 0.1f);
 		Assert.Equal(100, OMMessage.GetMessageObject(Sent("EndGameRequestReceived").message).GetInteger("score"));

@@ -12,6 +12,7 @@ public class ShopTest : TestGame
 		Wait(2.1f);
 		Do("key escape", "click PauseBoardGUI GoToShop", "click ShopGUI Buy30Tips");
 		Assert.Equal(Language.Get("shop_purchase_fail"), Text("MessageGUI", "txtMessage"));
+		Do("peer IABAndroidEventListener purchaseSucceededEvent " + ShopGUI.Product_TipsPack3);
 		Assert.Equal(3, RecordUtil.GetInstance().TipsItemCount);
 
 		Do("click MessageGUI BtnContinueClicked");

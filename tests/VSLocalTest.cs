@@ -42,7 +42,8 @@ public class VSLocalTest : TestGame
 		WinRoundAsPlayer1();
 		Assert.True(Active("VSEndBoardGUI"));
 		VSEndBoardGUI end = Screen<VSEndBoardGUI>();
-		Assert.Equal(end.player1.transform.position.x, end.objWin.transform.position.x);
+		Assert.Equal(end.player1.transform.position, end.objWin.transform.position);
+		Assert.Equal(end.player2.transform.position, end.objLose.transform.position);
 
 		Do("click VSEndBoardGUI ClickReplayGame");
 		Assert.Equal(0, Game.player1WinCount);

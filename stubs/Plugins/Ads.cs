@@ -26,6 +26,7 @@ public static class AdManager
 
 	public static void ShowInterstitial()
 	{
+		if (!interstitialCached) return;
 		Console.WriteLine("[ads] interstitial shown");
 		interstitialCached = false;
 	}

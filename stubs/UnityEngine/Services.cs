@@ -175,7 +175,7 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value)
 		{
-			Values[key] = value;
+			Values[key] = value ?? string.Empty;
 			Save();
 		}
 
@@ -189,7 +189,7 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value.Replace("\\", "\\\\").Replace("\n", "\\n")));
+			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value.Replace("\\", "\\\\").Replace("\n", "\\n")).ToArray());
 		}
 	}
 
