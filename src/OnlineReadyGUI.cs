@@ -61,7 +61,10 @@ public class OnlineReadyGUI : GUIObject
 			player1LV.Text = me.onlineLevel.ToString();
 			player1Win.Text = me.onlineVSWinCount.ToString();
 			player1Loss.Text = me.onlineVSLossCount.ToString();
-		
+			
+			// Reset here as well, so a ready flag left over from a previous round cannot start the
+			// next game as soon as the opponent is ready.
+			me.isReady = false;
 		}
 		
 		Player opponent = multiplayerUtil.GetOpponent();
@@ -72,9 +75,6 @@ public class OnlineReadyGUI : GUIObject
 			player2Loss.Text = opponent.onlineVSLossCount.ToString();
 		}
 		
-		// Reset here as well, so a ready flag left over from a previous round cannot start the
-		// next game as soon as the opponent is ready.
-		multiplayerUtil.me.isReady = false;
 		txtP2Ready.Text = Language.Get("online_ready_wait");
 		txtP2Ready.Hide(true);
 		

@@ -122,7 +122,9 @@ public class OnlineTypeSelectionGUI : GUIObject
 		else
 			StartVSGame();		
 		
-		gameObject.SetActiveRecursively(false);
+		// Not signed in, the login popup shows over this screen, which stays.
+		if( multiplayerUtil.IsPlayerAuthenticated )
+			gameObject.SetActiveRecursively(false);
 	}
 	
 	protected override void UpdatedImages()

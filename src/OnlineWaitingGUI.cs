@@ -133,8 +133,8 @@ public class OnlineWaitingGUI : MonoBehaviour
 		if( omMessage != null ) {
 			opponentDrawnNum = omMessage.GetInteger( "drawn_num", -1 );
 			
-			// If the peer's number arrives before this side has drawn, this side draws now so a
-			// comparison is possible.
+			// If the peer's number arrives before this side has drawn, this side draws now and then
+			// compares it with the peer's number.
 			if( myDrawnNum > -1 ) {
 				// The lower drawer does nothing more here and waits for ImageListReceived.
 				if( myDrawnNum > opponentDrawnNum ) {
@@ -147,6 +147,7 @@ public class OnlineWaitingGUI : MonoBehaviour
 				}
 			} else {
 				DrawANumber();
+				DrawNumberReceived( data );
 			}
 		}
 	}

@@ -279,7 +279,8 @@ public class VSLocalGUI : MonoBehaviour
             animUtil.ShowItemAnim(lockBorder, markerPointRight.transform.localPosition);
 
             // A lock reuses the wrong-tap flag, so the locked player's taps are blocked by the
-            // same check.
+            // same check, and a pending wrong-tap reset is cancelled so it cannot end the lock early.
+            CancelInvoke("ResetPlayerTwoStatus");
             player2WrongClick = true;
 
             Invoke("ResetPlayerTwoLock", lockTime);
@@ -301,6 +302,7 @@ public class VSLocalGUI : MonoBehaviour
             audioUtil.PlaySoundEffect(SoundEffectType.VSAttack);
             animUtil.ShowItemAnim(lockBorder, markerPointLeft.transform.localPosition);
 
+            CancelInvoke("ResetPlayerOneStatus");
             player1WrongClick = true;
 
             Invoke("ResetPlayerOneLock", lockTime);

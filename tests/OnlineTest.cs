@@ -49,6 +49,12 @@ public class OnlineTest : TestGame
 		Peer("OnlineWaitingGUI", "ImageListReceived", "image_list", "3,1,2");
 		Assert.True(InView("OnlineReadyGUI"));
 		Assert.Equal("3,1,2", Game.GetOnlineImageListStr());
+
+		// The peer's draw comes before this side's own: this side draws, compares and, higher, hosts.
+		Start();
+		Do("click MainGUI ClickOnlineGame", "click OnlineTypeSelectionGUI StartCoopGame");
+		Peer("OnlineWaitingGUI", "DrawNumberReceived", "drawn_num", "-5");
+		Assert.Equal(Game.GetOnlineImageListStr(), OMMessage.GetMessageObject(Sent("ImageListReceived").message).GetString("image_list"));
 	}
 
 	[Fact]
