@@ -137,13 +137,11 @@ public class EndBoardGUI: GUIObject {
 		if (CanClickButton()){
 			audioUtil.ClickBtnAudio();
 	
-			AutoSpriteControlBase btnSprite = btnAudio;
-	
 			if (audioUtil.GetAudioState()) {
-				btnSprite.SetState(0);
+				btnAudio.SetState(0);
 			}		
 			else {
-				btnSprite.SetState(1);
+				btnAudio.SetState(1);
 			}
 		}
 	}

@@ -302,21 +302,20 @@ public class GameUtil
 	
 	public int CountScore()
 	{
-		float remainingSecond = 0.0f;
+		float elapsedSeconds = 0.0f;
 		if (gameMode.Equals(GameMode.Classic))
 		{
-			// Elapsed seconds this round: start time minus time left.
-			remainingSecond = GameGUI.countDownSecond - GameGUI.remainTime;
+			elapsedSeconds = GameGUI.countDownSecond - GameGUI.remainTime;
 		}
 		else if (gameMode.Equals(GameMode.ONLINE_COOP))
 		{
-			remainingSecond = OnlineCoopGUI.countDownSecond - OnlineCoopGUI.remainTime;
+			elapsedSeconds = OnlineCoopGUI.countDownSecond - OnlineCoopGUI.remainTime;
 		}
 		// 100 under 10 s, 90 under 20 s, 80 under 30 s, 70 under 40 s, otherwise 60; e.g. 25 s
 		// gives 80. Modes not listed count 0 s elapsed and always get 100.
 		for (int i = 1; i < 5; ++i)
 		{
-			if (remainingSecond < (i * 10))
+			if (elapsedSeconds < (i * 10))
 			{
 				return 100 - (i - 1) * 10;
 			}

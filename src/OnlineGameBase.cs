@@ -52,7 +52,7 @@ public class OnlineGameBase : MonoBehaviour
 			string markerTag = omMessage.GetString( "marker_tag", string.Empty );
 			
 			if( !markerTag.Equals(string.Empty) && !clickTime.Equals(string.Empty) ) {
-				GameObject[] markers = GameObject.FindGameObjectsWithTag( markerTag ) as GameObject[];
+				GameObject[] markers = GameObject.FindGameObjectsWithTag( markerTag );
 				// A marker pair is two objects sharing one tag; if fewer than two are found, the
 				// message is ignored.
 				if( markers.Length > 1 ) {
@@ -119,7 +119,7 @@ public class OnlineGameBase : MonoBehaviour
 			string markerTag = omMessage.GetString( "marker_tag", string.Empty );
 			
 			if( !markerTag.Equals(string.Empty) ) {
-				GameObject[] markers = GameObject.FindGameObjectsWithTag( markerTag ) as GameObject[];
+				GameObject[] markers = GameObject.FindGameObjectsWithTag( markerTag );
 				if( markers.Length > 1 ) {
 					Marker marker1 = markers[0].GetComponent<Marker>();
 					Marker marker2 = markers[1].GetComponent<Marker>();
@@ -148,7 +148,7 @@ public class OnlineGameBase : MonoBehaviour
 			string markerTag = omMessage.GetString( "marker_tag", string.Empty );
 			
 			if( !markerTag.Equals(string.Empty) ) {
-				GameObject[] markers = GameObject.FindGameObjectsWithTag( markerTag ) as GameObject[];
+				GameObject[] markers = GameObject.FindGameObjectsWithTag( markerTag );
 				if( markers.Length > 1 ) {
 					Marker marker1 = markers[0].GetComponent<Marker>();
 					Marker marker2 = markers[1].GetComponent<Marker>();

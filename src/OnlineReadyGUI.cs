@@ -191,13 +191,13 @@ public class OnlineReadyGUI : GUIObject
 	public void UpdatePlayerImage( bool isMyPhoto, string path )
 	{
 		if( !path.Equals(string.Empty) ) {
-			SimpleSprite player = null;
+			SimpleSprite playerPhoto = null;
 			if( isMyPhoto )
-				player = player1Img;
+				playerPhoto = player1Img;
 			else
-				player = player2Img;
+				playerPhoto = player2Img;
 			
-			StartCoroutine( LoadPhoto(player, path) );
+			StartCoroutine( LoadPhoto(playerPhoto, path) );
 		}
 	}
 	

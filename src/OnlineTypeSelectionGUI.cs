@@ -64,7 +64,7 @@ public class OnlineTypeSelectionGUI : GUIObject
 			multiplayerUtil.hasOpponentInfoReceived = false;
 			// Asks for exactly two players. The player group value keeps co-op (1) and versus (2)
 			// matches apart.
-			GameCenterMultiplayerBinding.showMatchmakerWithFilters(2, 2, (uint)1, (uint)0);
+			GameCenterMultiplayerBinding.showMatchmakerWithFilters(2, 2, 1, 0);
 
 			gameObject.SetActiveRecursively(false);
 		} else {
@@ -84,7 +84,7 @@ public class OnlineTypeSelectionGUI : GUIObject
 			multiplayerUtil.gameMode = OnlineGameMode.VS;
 			multiplayerUtil.hasOpponentNameLoaded = false;
 			multiplayerUtil.hasOpponentInfoReceived = false;
-			GameCenterMultiplayerBinding.showMatchmakerWithFilters(2, 2, (uint)2, (uint)0);
+			GameCenterMultiplayerBinding.showMatchmakerWithFilters(2, 2, 2, 0);
 
 			gameObject.SetActiveRecursively(false);
 		} else {

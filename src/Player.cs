@@ -61,7 +61,7 @@ public class Player
 		// one for each award.
 		AddExperience(5);
 		PlayerPrefs.SetInt("ONLINE_VS_WIN_COUNT", onlineVSWinCount);	
-		GameCenterBinding.reportScore( (long)onlineVSWinCount, "findthedifference.win_rounds" );
+		GameCenterBinding.reportScore( onlineVSWinCount, "findthedifference.win_rounds" );
 	}
 	
 	public void AddOnlineVSLossCount() {
@@ -89,7 +89,7 @@ public class Player
 	private void AddOnlineLevel(){
 		onlineLevel++;		
 		PlayerPrefs.SetInt("ONLINE_LEVELS", onlineLevel);	
-		GameCenterBinding.reportScore( (long)onlineLevel, "findthedifference.levels" );
+		GameCenterBinding.reportScore( onlineLevel, "findthedifference.levels" );
 	}
 	
 }

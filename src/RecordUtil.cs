@@ -74,7 +74,7 @@ public class RecordUtil
 	/// </summary>
 	public void SaveOnlineCoopBestScore(int score)
 	{
-		GameCenterBinding.reportScore((long)score, "findthedifference.coop_best_score");
+		GameCenterBinding.reportScore(score, "findthedifference.coop_best_score");
 	}
 
 	public void AddPlayedTimes()
