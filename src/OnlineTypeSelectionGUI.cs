@@ -121,10 +121,6 @@ public class OnlineTypeSelectionGUI : GUIObject
 			StartCoopGame();
 		else
 			StartVSGame();		
-		
-		// Not signed in, the login popup shows over this screen, which stays.
-		if( multiplayerUtil.IsPlayerAuthenticated )
-			gameObject.SetActiveRecursively(false);
 	}
 	
 	protected override void UpdatedImages()
